@@ -1,0 +1,53 @@
+using Rumi.Entites.Player;
+using UnityEngine;
+
+public class PlayerGrappleJumpState : PlayerInAirState
+{
+	public PlayerGrappleJumpState(PlayerController playerScript) : base(playerScript) { }
+
+
+
+	#region State Functions
+	public override void OnEnter()
+	{
+		base.OnEnter();
+
+		Vector2 ropeDirection = playerController.RigidBody.velocity;
+		Vector2 velocityAddition = ropeDirection.normalized;
+		velocityAddition *= playerController.SwingJumpPower;
+		playerController.RigidBody.velocity = ropeDirection + velocityAddition;
+		CheckForTransitions();
+	}
+
+	public override void OnUpdate()
+	{
+		if (CheckForTransitions())
+			return;
+
+		base.OnUpdate();
+	}
+	#endregion
+
+
+	#region Transitions
+	protected override bool CheckForTransitions()
+	{
+		if (base.CheckForTransitions())
+			return true;
+
+		if (GroundCheck() && playerController.RigidBody.velocity.y < 0.001f)
+		{
+			playerController.ChangeState(playerController.IdleState);
+			return true;
+		}
+
+		if (playerController.RigidBody.velocity.y < 0)
+		{
+			playerController.ChangeState(playerController.FallingState);
+			return true;
+		}
+
+		return false;
+	}
+	#endregion
+}

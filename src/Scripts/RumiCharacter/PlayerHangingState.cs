@@ -1,0 +1,29 @@
+using UnityEngine;
+using Rumi.Entites.Player;
+
+public abstract class PlayerHangingState : PlayerState
+{
+	protected PlayerHangingState(PlayerController playerScript) : base(playerScript) { }
+
+	public override void OnFixedUpdate()
+	{
+		base.OnFixedUpdate();
+
+		playerController.ApplyHunger();
+	}
+
+	protected override bool CheckForTransitions()
+	{
+		if (base.CheckForTransitions())
+			return true;
+
+		if (playerController.CurrentHealth <= 0)
+		{
+			playerController.ChangeState(playerController.DeathState);
+			playerController.RigidBody.constraints = RigidbodyConstraints2D.FreezeRotation;
+			return true;
+		}
+
+		return false;
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class PlayerIdleState : PlayerGroundedState
+{
+	public PlayerIdleState(Rumi.Entites.Player.PlayerController playerScript) : base(playerScript) { }
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+		CheckForTransitions();
+	}
+
+	public override void OnUpdate()
+	{
+		if (CheckForTransitions())
+			return;
+
+		base.OnUpdate();
+	}
+
+	public override void OnFixedUpdate()
+	{
+		base.OnFixedUpdate();
+
+		playerController.AproachVelocityX(0f, playerController.OnGroundMovementInfo.Drag);
+	}
+
+
+	protected override bool CheckForTransitions()
+	{
+		if (base.CheckForTransitions())
+			return true;
+
+		if (playerController.InputController.AxisXData.AxisValue != 0)
+		{
+			playerController.ChangeState(playerController.RunState);
+			return true;
+		}
+
+		return false;
+	}
+}
