@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Linq;
-using Rumi.Entites.Player;
+using Zenvarex.Entites.Player;
 
 public class PlayerDeathState : PlayerState
 {

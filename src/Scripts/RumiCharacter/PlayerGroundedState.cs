@@ -1,5 +1,5 @@
 using UnityEngine;
-using Rumi.Entites.Player;
+using Zenvarex.Entites.Player;
 
 public abstract class PlayerGroundedState : PlayerState
 {

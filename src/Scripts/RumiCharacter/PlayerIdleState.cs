@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerIdleState : PlayerGroundedState
 {
-	public PlayerIdleState(Rumi.Entites.Player.PlayerController playerScript) : base(playerScript) { }
+	public PlayerIdleState(Zenvarex.Entites.Player.PlayerController playerScript) : base(playerScript) { }
 
 	public override void OnEnter()
 	{

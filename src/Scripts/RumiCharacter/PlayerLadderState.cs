@@ -1,4 +1,4 @@
-using Rumi.Entites.Player;
+using Zenvarex.Entites.Player;
 using Rumi.Environment.Tilemap;
 using UnityEngine;
 using UnityEngine.Tilemaps;

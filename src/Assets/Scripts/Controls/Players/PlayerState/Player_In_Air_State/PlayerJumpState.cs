@@ -1,4 +1,4 @@
-using Rumi.Entites.Player;
+using Zenvarex.Entites.Player;
 using UnityEngine;
 
 public class PlayerJumpState : PlayerInAirState

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public struct ItemRenderData
+{
+    public Sprite Sprite;
+    public string Number;
+    public int RenderOrder;
+}
