@@ -126,6 +126,14 @@ public class RuleTests : LevelTest
         Run("right 15", "right 30", "jump 1");
         Assert.IsType<PlayerLedgeJumpState>(Player.CurrentState);
         Assert.True(Player.RigidBody.velocity.x < 0f);
+
+        Run("none 60", "right 40");
+        Assert.IsType<PlayerLadderState>(Player.CurrentState);
+        float y = Player.RigidBody.position.y;
+        Player.ApplyDamage(1000f, "Enemy");
+        Run("none 10");
+        Assert.IsType<PlayerDeathState>(Player.CurrentState);
+        Assert.True(Player.RigidBody.position.y < y - 0.1f); // dying on a ladder, the player falls
     }
 
     [Fact]
@@ -137,5 +145,10 @@ public class RuleTests : LevelTest
         Assert.IsType<PlayerIdleState>(Player.CurrentState);
         Assert.Equal(50f, Player.CurrentHealth, 1); // amuletUpgrade's first value, 0.5 of max health
         Assert.Empty(Player.InventoryController.InventoryItems);
+
+        var upgrade = (UpgradeItem)Item("sackUpgrade");
+        Player.InventoryController.ForceAddItem(upgrade);
+        Player.InventoryController.DeleteItem(upgrade);
+        Assert.Equal(1f, upgrade.GetCurrentValue()); // no upgrade held: the default value
     }
 }

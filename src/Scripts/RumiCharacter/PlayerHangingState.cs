@@ -21,6 +21,7 @@ public abstract class PlayerHangingState : PlayerState
 		{
 			playerController.ChangeState(playerController.DeathState);
 			playerController.RigidBody.constraints = RigidbodyConstraints2D.FreezeRotation;
+			playerController.RigidBody.gravityScale = playerController.StandardGravityScale;
 			return true;
 		}
 

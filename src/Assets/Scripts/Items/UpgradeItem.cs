@@ -81,7 +81,7 @@ public class UpgradeItem : InventoryItem, IStackableItem, IUsableItem, IOptimize
     public float GetCurrentValue()
     {
         int count = InventoryController.GetItemsWithID(ItemID).Count();
-        return values[count - 1];
+        return count > 0 ? values[count - 1] : 1.0f;
     }
 
     #region Optimized Save
