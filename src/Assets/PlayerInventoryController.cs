@@ -31,10 +31,9 @@ public class PlayerInventoryController : InventoryController
 
         cheeseItems.ForEach(cheese =>
         {
-            CheeseItem newCheese = cheese;
-            newCheese.ValueMultiplier = cheeseValueMultiplier;
+            cheese.ValueMultiplier = cheeseValueMultiplier;
 
-            ForceAddItem(newCheese);
+            ForceAddItem(cheese);
         });
 
         PlayerController.Instance.InventoryGUIController.RefreshGUI();

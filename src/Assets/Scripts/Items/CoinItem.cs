@@ -16,12 +16,12 @@ public class CoinItem : InventoryItem, IStackableItem, IOptimizedSaveableItem
         if (stackSize >= 1_000_000)
         {
             string value = (stackSize / 1_000_000f).ToString();
-            data.Number = value[..(Mathf.Min(3, value.Length) - 0)] + "M";
+            data.Number = value[..Mathf.Min(3, value.Length)] + "M";
         }
         else if (stackSize >= 1_000)
         {
             string value = (stackSize / 1_000f).ToString();
-            data.Number = value[..(Mathf.Min(3, value.Length) - 0)] + "K";
+            data.Number = value[..Mathf.Min(3, value.Length)] + "K";
         }
 
         return data;

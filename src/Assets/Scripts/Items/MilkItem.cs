@@ -30,7 +30,7 @@ public class MilkItem : InventoryItem, ICheeseTransformable, IStackableItem, IUs
         if (!canBeTransformedIntoCheese)
             return null;
 
-        return (ItemPresetsGallery.GetItem(cheeseMadeFromThis)) as CheeseItem;
+        return ItemPresetsGallery.GetItem(cheeseMadeFromThis) as CheeseItem;
     }
 
     public string GetItemStackingKey(bool atHome) => ItemID;

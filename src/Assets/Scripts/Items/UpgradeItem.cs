@@ -58,7 +58,7 @@ public class UpgradeItem : InventoryItem, IStackableItem, IUsableItem, IOptimize
 
     bool IUsableItem.ItemAtHomeUseCondition(PlayerController player)
     {
-        if (InventoryController?.CanAddItem((ItemPresetsGallery.GetItemExample(ItemID))) != true)
+        if (InventoryController?.CanAddItem(ItemPresetsGallery.GetItemExample(ItemID)) != true)
             return false; // Cannot add item (like if inventory is full or too many upgrades of this type are here)
 
         List<InventoryItem> coins = InventoryController.GetItemsWithID("coin");
