@@ -31,11 +31,11 @@ public class InventoryButtonController : MonoBehaviour
 
     public void OnClick()
     {
-        var iGUIController = PlayerController.Instance.IsMidDadventure ? playerGUIInventory : persistentGUIInventory;
+        var guiController = PlayerController.Instance.IsMidDadventure ? playerGUIInventory : persistentGUIInventory;
 
-        if (iGUIController.IsInventoryOpen)
-            iGUIController.Close();
+        if (guiController.IsInventoryOpen)
+            guiController.Close();
         else
-            iGUIController.Open();
+            guiController.Open();
     }
 }
