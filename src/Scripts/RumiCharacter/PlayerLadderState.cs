@@ -12,7 +12,7 @@ public class PlayerLadderState : PlayerHangingState
 	private void GetLadder()
 	{
 		Bounds hitboxBounds = playerController.BoxCollider.bounds;
-		RaycastHit2D raycast = Physics2D.Raycast(hitboxBounds.center + new Vector3(0f, hitboxBounds.extents.y), Vector2.right * playerController.FacingDirection, hitboxBounds.extents.x + 0.05f, playerController.GroundLayerMask);
+		RaycastHit2D raycast = Physics2D.Raycast(hitboxBounds.center + new Vector3(0f, hitboxBounds.extents.y), Vector2.right * playerController.FacingDirection, hitboxBounds.extents.x + CheckDistance, playerController.GroundLayerMask);
 		if (!raycast)
 			return;
 

@@ -5,7 +5,7 @@ using Zenvarex.Entites.Player;
 
 public abstract class PlayerState
 {
-	private const float CheckDistance = 0.05f;
+	protected const float CheckDistance = 0.05f;
 	private const float LedgeReach = 0.5f;
 
 	protected readonly PlayerController playerController;
