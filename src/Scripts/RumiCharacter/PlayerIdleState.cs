@@ -1,8 +1,9 @@
 using UnityEngine;
+using Zenvarex.Entites.Player;
 
 public class PlayerIdleState : PlayerGroundedState
 {
-	public PlayerIdleState(Zenvarex.Entites.Player.PlayerController playerScript) : base(playerScript) { }
+	public PlayerIdleState(PlayerController playerScript) : base(playerScript) { }
 
 	public override void OnEnter()
 	{
